@@ -1,0 +1,31 @@
+using UnityEngine;
+using Photon;
+
+public class EggCollisionDetectGoldenEgg : PunBehaviour {
+
+	public RPCGoldenEgg mRPCGoldenEgg;
+
+	// Use this for initialization
+	void Start () {
+	}
+
+	// Update is called once per frame
+	void Update () {
+	}
+	/// <summary>
+	/// Only a ball resting in the STATIC state counts as a hit; moving balls are ignored.
+	/// </summary>
+	void OnTriggerEnter2D(Collider2D collision)
+	{
+		if(collision.gameObject.tag.Equals("ball"))
+		{
+			BallController mBallController = collision.gameObject.GetComponent<BallController>();
+
+			if (mBallController.getCurrentState () == BallController.STATE.STATIC) {
+				mRPCGoldenEgg.sendRPC ();
+			}
+
+		}
+	}
+
+}
