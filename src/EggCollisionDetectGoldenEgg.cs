@@ -13,7 +13,7 @@ public class EggCollisionDetectGoldenEgg : PunBehaviour {
 	void Update () {
 	}
 	/// <summary>
-	/// Only a ball resting in the STATIC state counts as a hit; moving balls are ignored.
+	/// Only a launched ball, in the ACTIVE state, counts as a hit; balls in the magazine are ignored.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D collision)
 	{
@@ -21,7 +21,7 @@ public class EggCollisionDetectGoldenEgg : PunBehaviour {
 		{
 			BallController mBallController = collision.gameObject.GetComponent<BallController>();
 
-			if (mBallController.getCurrentState () == BallController.STATE.STATIC) {
+			if (mBallController.getCurrentState () == BallController.BALL_STATE.ACTIVE) {
 				mRPCGoldenEgg.sendRPC ();
 			}
 

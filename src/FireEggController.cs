@@ -48,7 +48,7 @@ public class FireEggController : MonoBehaviour {
 
       if(collision.gameObject.tag.Equals("ball")){
         BallController ballController = collision.gameObject.GetComponent<BallController>();
-        if(ballController.getCurrentState() == BallController.BallState.ALIVED){
+        if(ballController.getCurrentState() == BallController.BALL_STATE.ACTIVE){
           showEggBlast();
         }        
       }  

@@ -89,7 +89,7 @@ public class GoldenEggController : MonoBehaviour {
 
 			BallController lBallCon = collision.gameObject.GetComponent<BallController> ();
 			// Only released balls count, so a ball still on the catapult does not crack the egg.
-			if (lBallCon.getCurrentState () == BallController.BALLSTATE.RELEASED) {
+			if (lBallCon.getCurrentState () == BallController.BALL_STATE.ACTIVE) {
 				hitCount++;
 				if (hitCount == 2) {
 					showEggBlast ();

@@ -177,13 +177,12 @@ public class LevelManager : MonoBehaviour{
 	public void increaseScore(GameManager.EGG_TYPE mEggType,int score, Vector3 position){
 
 		if (mEggType == GameManager.EGG_TYPE.GOLDEN_EGG) {
-			// Random.value can return 1.0, which would index one past the end of hitTexts.
-			mMentorBirdController.showMentorText (hitTexts [(int)(hitTexts.Length * Random.value)]);
+			mMentorBirdController.showMentorText (hitTexts [Random.Range (0, hitTexts.Length)]);
 
 		} 
 		else if (Random.value > 0.5f) {
 			// Eggs Hit text
-			mMentorBirdController.showMentorText (hitTexts [(int)(hitTexts.Length * Random.value)]);
+			mMentorBirdController.showMentorText (hitTexts [Random.Range (0, hitTexts.Length)]);
 		}
 
 		// EGG text
@@ -254,8 +253,8 @@ public class LevelManager : MonoBehaviour{
 		if (isMultiPlayer) {
 			// The versus mode has a fixed level, with 200 as the time and 10 as the egg count, so
 			// difficulty and grace do not apply.
-			LevelObject mLevelObject = new LevelObject ("VS", 200, 10, 70, 3.0f, "", GameManager.LEVEL_MODE.MULTIPLAYER);
-			this.mLevelObject = mLevelObject;
+			LevelObject mLevelObjectMultiplayer = new LevelObject ("VS", 200, 10, 70, 3.0f, "", GameManager.LEVEL_MODE.MULTIPLAYER);
+			this.mLevelObject = mLevelObjectMultiplayer;
 			return;
 		}
 

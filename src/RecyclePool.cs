@@ -101,7 +101,7 @@ public class RecyclePool : MonoBehaviour
 		if (isMultiplayer) {
 			Destroy(mObject);
 		}else{
-		// Parking the ball as INACTIVE lets a reused ball skip hit checks that require the LIVE
+		// Parking the ball as INACTIVE lets a reused ball skip hit checks that require the ACTIVE
 		// state until it is fired again.
 		mObject.SetActive (false);
 		BallController mBallController = mObject.GetComponent<BallController> ();

@@ -60,7 +60,7 @@ public class WhiteEggController : MonoBehaviour
 	}
 		if (collision.gameObject.tag.Equals ("ball")) {
 			BallController mBallController = collision.gameObject.GetComponent<BallController> ();
-			if (mBallController.getCurrentState () == BallController.BALL_STATE.LIVE) {
+			if (mBallController.getCurrentState () == BallController.BALL_STATE.ACTIVE) {
 				showEggBlast ();
 				mLevelManager.increaseScore(GameManager.EGG_TYPE.WHITE_EGG,scoreOnBreak,this.transform.position);
 			}
