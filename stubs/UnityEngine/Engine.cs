@@ -227,7 +227,7 @@ namespace UnityEngine
 
 		internal static IEnumerable<T> SceneComponents<T>() where T : class
 		{
-			return objects.Where(g => !g.destroyed).SelectMany(g => g.components.OfType<T>());
+			return objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>());
 		}
 
 		/// <summary>Takes a hierarchy out of the scene to serve as a prefab: never updated nor found.</summary>

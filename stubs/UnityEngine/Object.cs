@@ -9,8 +9,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		string nameValue;
 		internal bool destroyed;
+
+		public virtual string name { get { return nameValue; } set { nameValue = value; } }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : ReferenceEquals(a, b); }
@@ -30,6 +32,10 @@ namespace UnityEngine
 			GameObject copy = Clone(GameObjectOf(original), parent, worldPositionStays);
 			return Pick(copy, original);
 		}
+
+		public static T FindObjectOfType<T>() where T : Object { return Engine.SceneComponents<T>().FirstOrDefault(); }
+
+		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.SceneComponents<T>().ToArray(); }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 

@@ -69,12 +69,13 @@ namespace UnityEngine
 	/// <summary>Holds the parameters that scripts set; there is no state machine here.</summary>
 	public class Animator : Behaviour
 	{
-		internal readonly SortedDictionary<string, object> parameters = new SortedDictionary<string, object>();
-		public void SetTrigger(string name) { parameters[name] = "trigger"; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
-		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool && (bool)v; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
+		/// <summary>The parameters set so far, for the host to show.</summary>
+		public readonly SortedDictionary<string, object> setParameters = new SortedDictionary<string, object>();
+		public void SetTrigger(string name) { setParameters[name] = "trigger"; }
+		public void ResetTrigger(string name) { setParameters.Remove(name); }
+		public void SetBool(string name, bool value) { setParameters[name] = value; }
+		public bool GetBool(string name) { return setParameters.TryGetValue(name, out object v) && v is bool && (bool)v; }
+		public void SetFloat(string name, float value) { setParameters[name] = value; }
 	}
 
 	public class AudioSource : Behaviour
