@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Drives the example host as a player would: frames, clicks, the mouse and the screen.</summary>
+public static class Play
+{
+	public static StringWriter log;
+
+	/// <summary>A fresh install started on the menu, with script errors failing the test.</summary>
+	public static Host Start(bool touch = false, int seed = 1)
+	{
+		log = new StringWriter();
+		Console.SetError(log);
+		Engine.rethrow = true;
+		var host = new Host(touch);
+		host.Run("seed " + seed);
+		return host;
+	}
+
+	public static void Frames(this Host host, int n) { host.Run("frames " + n); }
+
+	public static GameManager.GAMESTATE State { get { return GameManager.instance.mCurrentState; } }
+
+	/// <summary>Runs frames until the condition holds, failing after the given seconds of frames.</summary>
+	public static void Until(this Host host, Func<bool> condition, float seconds = 60)
+	{
+		for (int i = 0; i < seconds * 60 && !condition(); i++) host.Frames(1);
+		Assert.True(condition(), "not reached in " + seconds + " s");
+	}
+
+	/// <summary>From the menu into a single-player game that has reached START.</summary>
+	public static Host SinglePlayer(bool touch = false)
+	{
+		Host host = Start(touch);
+		host.Run("click SceneLoader.startGame");
+		host.Until(() => Engine.scene == 1 && State == GameManager.GAMESTATE.START, 20);
+		return host;
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	public static GameObject[] Eggs(string name)
+	{
+		return UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == name && r.enabled).Select(r => r.gameObject).ToArray();
+	}
+
+	static string Pixels(Vector3 world)
+	{
+		Vector3 v = Camera.main.WorldToViewportPoint(world);
+		return string.Format("{0:F0} {1:F0}", v.x * Screen.width, v.y * Screen.height);
+	}
+
+	/// <summary>Pulls the catapult away from the point and holds it there for a few frames.</summary>
+	public static string Aim(this Host host, Vector3 target, bool touch = false)
+	{
+		Vector3 centre = Find<CataPultController>().getCentreCatapult();
+		Vector3 d = target - centre;
+		string pull = Pixels(centre - d / d.magnitude * 1.6f);
+		host.Run((touch ? "touch began " : "mouse down ") + Pixels(centre + Vector3.down * 0.2f));
+		host.Frames(2);
+		host.Run((touch ? "touch moved " : "mouse move ") + pull);
+		host.Frames(3);
+		return pull;
+	}
+
+	/// <summary>Aims at an egg where it will be when the ball gets there, and lets go.</summary>
+	public static void Shoot(this Host host, GameObject egg, bool touch = false)
+	{
+		Vector3 at = egg.transform.position;
+		float flight = (at - Find<CataPultController>().getCentreCatapult()).magnitude / 16f + 0.1f;
+		string pull = host.Aim(at + Vector3.down * flight, touch);
+		host.Run(touch ? "touch ended " + pull : "mouse up");
+		host.Frames(1);
+	}
+
+	public static string Show(this Host host) { return host.Run("show"); }
+}
