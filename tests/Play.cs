@@ -49,6 +49,22 @@ public static class Play
 		return UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == name && r.enabled).Select(r => r.gameObject).ToArray();
 	}
 
+	/// <summary>The lowest egg of that name on screen with no other egg near the line to it.</summary>
+	public static GameObject Target(string name)
+	{
+		Vector3 centre = Find<CataPultController>().getCentreCatapult();
+		GameObject[] all = Eggs("egg01").Concat(Eggs("goldenegg01")).ToArray();
+		return Eggs(name).Where(e => e.transform.position.y < 4 && e.transform.position.y > -1).OrderBy(e => e.transform.position.y)
+			.FirstOrDefault(e => all.All(o => o == e || Near(centre, e.transform.position, o.transform.position) > 1.2f));
+	}
+
+	static float Near(Vector3 from, Vector3 to, Vector3 p)
+	{
+		Vector3 d = to - from;
+		float t = Mathf.Clamp01(((p.x - from.x) * d.x + (p.y - from.y) * d.y) / (d.x * d.x + d.y * d.y));
+		return (from + d * t - p).magnitude;
+	}
+
 	static string Pixels(Vector3 world)
 	{
 		Vector3 v = Camera.main.WorldToViewportPoint(world);

@@ -70,4 +70,41 @@ public class SinglePlayerTests
 		Assert.Contains("text MoreShots: +34", after);
 		Assert.Contains("audio: CatapultPull", after.Replace("WhiteEggBlast ", ""));
 	}
+
+	[Fact]
+	public void TouchDragAimsAndReleaseLaunches()
+	{
+		Host host = Play.SinglePlayer(touch: true);
+		host.Until(() => Play.Target("egg01") != null, 20);
+		host.Shoot(Play.Target("egg01"), touch: true);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<BallController>(), b => b.getCurrentState() == BallController.BALL_STATE.ACTIVE);
+		host.Frames(60);
+		Assert.Contains("text Score: 1/1", host.Show());
+	}
+
+	[Fact]
+	public void HitsScoreBurstEggsFreeBirdsAndBringPraise()
+	{
+		Host host = Play.SinglePlayer();
+		host.Frames(60 * 7);
+		host.Until(() => Play.Target("egg01") != null);
+		GameObject white = Play.Target("egg01");
+		int eggsLeft = int.Parse(Play.Find<LevelManager>().mEggRemainingText.text);
+		host.Shoot(white);
+		host.Frames(60);
+		string screen = host.Show();
+		Assert.Contains("text Score: 1/1", screen);
+		Assert.Contains("textmesh ScoreText(Clone): +1", screen);
+		Assert.Contains("text EggsLeft: " + (eggsLeft - 1), screen);
+		Assert.True(white.GetComponent<WhiteEggController>().mEggSplash.activeSelf);
+
+		host.Until(() => Play.Target("goldenegg01") != null);
+		host.Shoot(Play.Target("goldenegg01"));
+		host.Frames(60);
+		screen = host.Show();
+		Assert.Contains("text Score: 11/11", screen);
+		Assert.Contains("textmesh ScoreText(Clone): +10", screen);
+		Assert.Matches("textmesh MentorText: (Excellent!|Great shot!|You're a master!|Perfect!)", screen);
+		Assert.NotNull(Play.Find<BirdsFlyController>());
+	}
 }
