@@ -94,5 +94,27 @@ public static class Play
 		host.Frames(1);
 	}
 
+	/// <summary>Throws the ball at a point and waits a few frames.</summary>
+	public static void Throw(this Host host, Vector3 at)
+	{
+		host.Aim(at);
+		host.Run("mouse up");
+		host.Frames(3);
+	}
+
+	/// <summary>Hits every egg that comes until the level is over, the burning ones first.</summary>
+	public static void ShootEveryEgg(this Host host)
+	{
+		while (State == GameManager.GAMESTATE.START) {
+			FireEggController fire = UnityEngine.Object.FindObjectsOfType<FireEggController>().FirstOrDefault(f => !f.isUsedEgg);
+			GameObject egg = Eggs("egg01").Concat(Eggs("goldenegg01")).Where(e => e.transform.position.y < 4.2f && e.transform.position.y > -1)
+				.OrderBy(e => e.transform.position.y).FirstOrDefault();
+			if (fire != null && fire.transform.position.y < 4.5f) host.Throw(fire.transform.position);
+			else if (egg != null) host.Shoot(egg);
+			host.Frames(1);
+			while (State == GameManager.GAMESTATE.START && UnityEngine.Object.FindObjectsOfType<BallController>().Any(b => b.getCurrentState() == BallController.BALL_STATE.ACTIVE)) host.Frames(1);
+		}
+	}
+
 	public static string Show(this Host host) { return host.Run("show"); }
 }

@@ -107,4 +107,54 @@ public class SinglePlayerTests
 		Assert.Matches("textmesh MentorText: (Excellent!|Great shot!|You're a master!|Perfect!)", screen);
 		Assert.NotNull(Play.Find<BirdsFlyController>());
 	}
+
+	[Fact]
+	public void BurningEggBurstsWhenShotAndBurnsTheCatapultWhenNot()
+	{
+		Host host = Play.SinglePlayer();
+		host.Until(() => GameObject.FindGameObjectWithTag("fire_egg") != null, 70);
+		GameObject fire = GameObject.FindGameObjectWithTag("fire_egg");
+		host.Until(() => fire.transform.position.y < 3, 5);
+		host.Throw(fire.transform.position);
+		host.Frames(40);
+		Assert.True(fire.GetComponent<FireEggController>().isUsedEgg);
+		Assert.True(fire.GetComponent<FireEggController>().mParticleSplash.gameObject.activeSelf);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+
+		host.Until(() => UnityEngine.Object.FindObjectsOfType<FireEggController>().Any(f => !f.isUsedEgg), 90);
+		var burn = Play.Find<CatapultBurnController>();
+		host.Until(() => burn.mMaterialCatapult.GetFloat("_Progress") < 1, 20);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+		host.Until(() => State == GameManager.GAMESTATE.GAMEOVER, 3);
+		Assert.Equal(0, burn.mMaterialCatapult.GetFloat("_Progress"));
+		Assert.False(burn.mCatapultController.mCatapultHolder.activeSelf);
+		Assert.Contains("animator ReviveScreen: show_revive", host.Show());
+	}
+
+	[Fact]
+	public void EveryEggHitInTimeLevelsUpWithTheTimeBonusAndStars()
+	{
+		Host host = Play.SinglePlayer();
+		LevelManager level = Play.Find<LevelManager>();
+		host.ShootEveryEgg();
+		Assert.Equal(GameManager.GAMESTATE.PAUSE, State);
+		int total = level.getScore();
+		host.Frames(130);
+		Assert.Equal(0, Time.timeScale);
+		host.Frames(130);
+		string screen = host.Show();
+		Assert.Contains("text LevelNumber: 01", screen);
+		Assert.Matches("animator LevelUpScreen: show_level_up star_perct=0[.]\\d+", screen);
+		int timeBonus = int.Parse(level.GetComponent<LevelManager>().mButtonController.mLevelUpAnimationController.mTimeBonusVal.text);
+		Assert.True(timeBonus > 0);
+		Assert.Contains("text LevelTotal: " + total, screen);
+		Assert.Matches("audio: .*LevelUp", screen);
+
+		host.Run("click ButtonController.hideLevelUp");
+		host.Frames(2);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+		Assert.Equal(2, level.getCurrentLevel());
+		Assert.Equal(1, Time.timeScale);
+		Assert.Matches("textmesh MentorText: You have \\d+ shots and  \\d+ eggs to target", host.Show());
+	}
 }
