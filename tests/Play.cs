@@ -102,6 +102,14 @@ public static class Play
 		host.Frames(3);
 	}
 
+	/// <summary>Shoots a burning egg that comes near, so that the game goes on; always true.</summary>
+	public static bool ShootBurningEgg(this Host host)
+	{
+		FireEggController fire = UnityEngine.Object.FindObjectsOfType<FireEggController>().FirstOrDefault(f => !f.isUsedEgg);
+		if (fire != null && fire.transform.position.y < 3) host.Throw(fire.transform.position);
+		return true;
+	}
+
 	/// <summary>Hits every egg that comes until the level is over, the burning ones first.</summary>
 	public static void ShootEveryEgg(this Host host)
 	{

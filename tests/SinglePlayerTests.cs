@@ -157,4 +157,128 @@ public class SinglePlayerTests
 		Assert.Equal(1, Time.timeScale);
 		Assert.Matches("textmesh MentorText: You have \\d+ shots and  \\d+ eggs to target", host.Show());
 	}
+
+	[Fact]
+	public void GameOverOffersReviveThenShowsScoresSavesStatisticsAndRestarts()
+	{
+		Host host = Play.SinglePlayer();
+		LevelManager level = Play.Find<LevelManager>();
+		host.Until(() => Play.Target("egg01") != null);
+		host.Shoot(Play.Target("egg01"));
+		while (State == GameManager.GAMESTATE.START) host.Throw(new Vector3(-8, -1, 0));
+		Assert.Equal(GameManager.GAMESTATE.GAMEOVER, State);
+		Assert.Equal(0, Time.timeScale);
+		host.Frames(30);
+		Assert.Contains("text ReviveTimer: 00:14", host.Show());
+		PlayerPrefs.SetInt("golden_egg_available", 12);
+		host.Run("click ReviveScreenController.spendGoldenEggButton");
+		host.Frames(40);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+		Assert.Equal(7, PlayerPrefs.GetInt("golden_egg_available"));
+		Assert.Equal(1, Time.timeScale);
+
+		host.Until(() => host.ShootBurningEgg() && State == GameManager.GAMESTATE.GAMEOVER, 140);
+		host.Until(() => host.Show().Contains("animator GameOverScreen: show_gameover"), 20);
+		string screen = host.Show();
+		Assert.Contains("animator GameOverScreen: show_gameover show_highscore show_star_1", screen);
+		Assert.Contains("animator Popup: show_gameover_power", screen);
+		host.Frames(130);
+		screen = host.Show();
+		Assert.Contains("text GameOverScore: 01", screen);
+		Assert.Contains("text GameOverHighScore: 01", screen);
+		Assert.Equal(1, PlayerPrefs.GetInt("highscore"));
+		Assert.Equal(1, PlayerPrefs.GetInt("last_score"));
+		Assert.Equal(1, GooglePlayGames.PlayGamesPlatform.Instance.scores["LEADERBOARD_HIGHSCORE_ID"]);
+
+		host.Run("click GameoverAnimationController.addExtraEggsButton");
+		host.Frames(1);
+		Assert.Equal(12, PlayerPrefs.GetInt("golden_egg_available"));
+		Assert.Contains("text GameOverGoldenEggs: 05", host.Show());
+
+		host.Run("click ButtonController.restartFromGameover");
+		host.Frames(2);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+		Assert.Equal(0, level.getScore());
+		Assert.Equal(2, PlayerPrefs.GetInt("total_play"));
+		host.Run("click ButtonController.showMainMenu");
+		host.Frames(1);
+		Assert.Equal(0, Engine.scene);
+	}
+
+	[Fact]
+	public void PauseFreezesResumesRestartsAndFollowsTheAppToTheBackground()
+	{
+		Host host = Play.SinglePlayer();
+		var rig = Play.Find<StartAnimCameraController>();
+		host.Run("click ButtonController.pauseGame");
+		host.Frames(1);
+		Assert.Equal(GameManager.GAMESTATE.PAUSE, State);
+		Assert.Equal(0, Time.timeScale);
+		Assert.False(rig.mEggCamera.enabled);
+		Assert.Equal("Paused", UnityEngine.Audio.AudioMixerSnapshot.current.name);
+		Assert.Contains("animator PauseMenu: show_pause", host.Show());
+		float time = Time.time;
+		host.Frames(60);
+		Assert.Equal(time, Time.time);
+
+		host.Run("click ButtonController.startGame");
+		host.Frames(1);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+		Assert.True(rig.mEggCamera.enabled);
+		Assert.Equal("Unpaused", UnityEngine.Audio.AudioMixerSnapshot.current.name);
+
+		host.Until(() => Play.Target("egg01") != null);
+		host.Shoot(Play.Target("egg01"));
+		host.Frames(60);
+		host.Run("pause");
+		Assert.Equal(GameManager.GAMESTATE.PAUSE, State);
+		host.Run("resume");
+		Assert.Equal(GameManager.GAMESTATE.PAUSE, State);
+		host.Run("click ButtonController.resetGame");
+		host.Frames(1);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+		Assert.Contains("text Score: 0/0", host.Show());
+	}
+
+	[Fact]
+	public void ClockTicksNearTheEndAndTheSavedMuteIsApplied()
+	{
+		Host host = Play.Start();
+		PlayerPrefs.SetInt("audio_mute", 0);
+		host.Run("click SceneLoader.startGame");
+		host.Until(() => State == GameManager.GAMESTATE.START, 20);
+		Assert.True(AudioListener.pause);
+		AudioManager audio = Play.Find<AudioManager>();
+		Assert.False(audio.mTimerAudio.isPlaying);
+		host.Until(() => host.ShootBurningEgg() && audio.mTimerAudio.isPlaying, 140);
+		Assert.True(Play.Find<LevelManager>().timerCompletePercent() > 0.9f);
+		host.Run("click ButtonController.pauseGame");
+		host.Frames(1);
+		Assert.False(audio.mTimerAudio.isPlaying);
+	}
+
+	[Fact]
+	public void SceneLifeMovesTheBackgroundBirdsAndEmbersHidesNestEggsAndPlacesTheMentor()
+	{
+		Host host = Play.Start();
+		host.Run("click SceneLoader.startGame");
+		host.Frames(2);
+		var hills = UnityEngine.Object.FindObjectsOfType<RecycleBackground>();
+		Vector3 embers = Play.Find<FireParticleMotionController>().transform.position;
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<HideEgg>().Length);
+		host.Until(() => Play.Find<BirdHorizontalMovement>() != null, 4);
+		host.Frames(1);
+		Vector3 bird = Play.Find<BirdHorizontalMovement>().transform.position;
+		Assert.InRange(bird.x, -2, -1.9f);
+		Assert.Equal(-8.889f, Play.Find<MentorBirdController>().transform.position.x, 2);
+		host.Until(() => State == GameManager.GAMESTATE.START, 20);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<HideEgg>());
+		Assert.True(Play.Find<BirdHorizontalMovement>().transform.position.x > bird.x);
+		Assert.True(Play.Find<FireParticleMotionController>().transform.position.y > embers.y);
+		host.Until(() => hills[0].transform.position.x > 0, 60);
+		Assert.Equal(hills[1].transform.position.x + 20, hills[0].transform.position.x, 2);
+
+		host.Run("click StarAudioPlayerScript.playStarAudio");
+		Assert.Contains("Star", host.Show());
+	}
 }
