@@ -104,7 +104,7 @@ public class Host
 		Room room = PhotonNetwork.room;
 		if (room != null) {
 			s.AppendFormat("room {0} {1}, {2}: {3}\n", room.Name, room.IsOpen ? "open" : "closed", string.Join(" ", room.CustomProperties.Select(p => p.Key + "=" + p.Value)),
-				string.Join(", ", PhotonNetwork.playerList.Select(p => p.ID + " " + p.NickName + (p.ID == PhotonNetwork.player.ID ? " (you)" : "") + " " + string.Join(" ", p.CustomProperties.Select(q => q.Key + "=" + q.Value)))));
+				string.Join(", ", PhotonNetwork.playerList.Select(p => string.Join(" ", new[] { p.ID + " " + p.NickName + (p.ID == PhotonNetwork.player.ID ? " (you)" : "") }.Concat(p.CustomProperties.Select(q => q.Key + "=" + q.Value))))));
 			foreach (PhotonView v in UnityEngine.Object.FindObjectsOfType<PhotonView>()) s.AppendFormat("view {0} {1}\n", v.viewID, v.name);
 		}
 		return s.ToString();

@@ -262,14 +262,24 @@ public static partial class Scenes
 
 	static GameObject WhiteEgg(int eggLayer, bool multi)
 	{
-		GameObject egg = Egg("WhiteEgg", "egg01", eggLayer, out GameObject splash);
-		egg.AddComponent<WhiteEggController>().mEggSplash = splash;
+		GameObject egg = Egg(multi ? "NetworkWhiteEgg" : "WhiteEgg", "egg01", eggLayer, out GameObject splash);
+		WhiteEggController white = egg.AddComponent<WhiteEggController>();
+		white.mEggSplash = splash;
+		if (multi) {
+			RPCWhiteEgg rpc = NetworkEgg<RPCWhiteEgg>(egg);
+			rpc.mWhiteEggController = white;
+			rpc.mTargetHitDetect = egg.GetComponent<TargetHitDetect>();
+			rpc.mPlayerTargetImageSprites = markers;
+			rpc.targetCircle = TargetCircle(egg);
+			egg.AddComponent<EggCollisionDetectWhiteEgg>().mRPCWhiteEgg = rpc;
+			egg.AddComponent<RecycleWhiteEggMultiplayer>().mRPCWhiteEgg = rpc;
+		}
 		return Engine.Prefab(egg.transform.parent.gameObject);
 	}
 
 	static GameObject GoldenEgg(int eggLayer, bool multi)
 	{
-		GameObject egg = Egg("GoldenEgg", "goldenegg01", eggLayer, out GameObject splash);
+		GameObject egg = Egg(multi ? "NetworkGoldenEgg" : "GoldenEgg", "goldenegg01", eggLayer, out GameObject splash);
 		GoldenEggController golden = egg.AddComponent<GoldenEggController>();
 		golden.mEggSplash = splash;
 		golden.isSingleHit = true;
@@ -278,6 +288,15 @@ public static partial class Scenes
 		golden.eggCrackNormal = new Sprite("goldenegg_crack", 0.8f, 1);
 		golden.mBirdAnimPrefab = Bird("BirdFly");
 		golden.mBirdAnimCrackPrefab = Bird("CrackBirdFly");
+		if (multi) {
+			RPCGoldenEgg rpc = NetworkEgg<RPCGoldenEgg>(egg);
+			rpc.mGoldenEggController = golden;
+			rpc.mTargetHitDetect = egg.GetComponent<TargetHitDetect>();
+			rpc.mPlayerTargetImageSprites = markers;
+			rpc.targetCircle = TargetCircle(egg);
+			egg.AddComponent<EggCollisionDetectGoldenEgg>().mRPCGoldenEgg = rpc;
+			egg.AddComponent<RecycleGoldenEggMultiplayer>().mRPCGoldenEgg = rpc;
+		}
 		return Engine.Prefab(egg.transform.parent.gameObject);
 	}
 

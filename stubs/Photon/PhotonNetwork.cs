@@ -129,7 +129,7 @@ public static class PhotonNetwork
 		Engine.resets.Add(() => {
 			connected = false; current = null; lastViewId = 0;
 			player = new PhotonPlayer(-1, "");
-			PhotonServer.rooms.Clear(); PhotonServer.sent.Clear();
+			PhotonServer.rooms.Clear(); PhotonServer.sent.Clear(); PhotonServer.roomsMade = 0;
 		});
 	}
 
@@ -184,7 +184,7 @@ public static class PhotonNetwork
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
 		if (!connected || current != null) return false;
-		var created = new Room { Name = roomName ?? Guid.NewGuid().ToString(), MaxPlayers = roomOptions == null ? 0 : roomOptions.MaxPlayers };
+		var created = new Room { Name = roomName ?? "Room" + ++PhotonServer.roomsMade, MaxPlayers = roomOptions == null ? 0 : roomOptions.MaxPlayers };
 		PhotonServer.rooms.Add(created);
 		Later(() => Enter(created), "OnJoinedRoom");
 		return true;
@@ -247,6 +247,7 @@ public static class PhotonNetwork
 public static class PhotonServer
 {
 	internal static readonly List<Room> rooms = new List<Room>();
+	internal static int roomsMade;
 
 	/// <summary>What the local client sent to the others: "VIEWID METHOD ARGS".</summary>
 	public static readonly List<string> sent = new List<string>();

@@ -42,7 +42,7 @@ namespace UnityEngine
 		Vector3 local;
 		Vector3 scale = Vector3.one;
 		Transform parentValue;
-		internal float angle;
+		float angle;
 		internal readonly List<Transform> children = new List<Transform>();
 
 		public Transform parent {
@@ -79,6 +79,8 @@ namespace UnityEngine
 
 		/// <summary>Turns about z by the vector's z, in degrees; nothing here draws the turn.</summary>
 		public void Rotate(Vector3 eulers) { angle = (angle + eulers.z) % 360f; }
+
+		public Vector3 eulerAngles { get { return new Vector3(0, 0, angle < 0 ? angle + 360 : angle); } }
 	}
 
 	public class RectTransform : Transform { }
