@@ -1,3 +1,4 @@
+// The example host, the host program's part of Unity: commands in, what the screen shows out.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// The example host's start: reads commands from standard input and writes what they show.
 using System;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// The example host's scenes, as their Unity scenes hold them: the menu and the build list.
 using System;
 using GAF.Core;
 using UnityEngine;

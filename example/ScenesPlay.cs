@@ -1,3 +1,4 @@
+// The example host's game scene (1, and 3 for versus) with its prefabs.
 using GAF.Core;
 using UnityEngine;
 using UnityEngine.Audio;

@@ -222,4 +222,23 @@ public class VersusTests
 		Assert.Contains("1 gameOverRPC", PhotonServer.sent);
 		Assert.Contains("animator VersusGameOver: show_gameover", host.Show());
 	}
+
+	[Fact]
+	public void APlayerWhoJoinsARoomWithColoursTakesTheNextColour()
+	{
+		Host host = Lobby(20);
+		host.Run("click Launcher.buttonJoinRandomRoom");
+		host.Until(() => PhotonNetwork.room != null, 2);
+		host.Run("join Bob");
+		host.Run("click PlayerListCanvasController.buttonCancelFindingPlayer");
+		host.Frames(1);
+		host.Run("click Launcher.buttonJoinRandomRoom");
+		host.Until(() => PhotonNetwork.room != null, 2);
+		Assert.False(PhotonNetwork.isMasterClient);
+		host.Frames(6 * 60);
+		string screen = host.Show();
+		Assert.Contains("room Room1 open, ci=1 1_c=0 3_c=1: 2 Bob, 3 " + PhotonNetwork.playerName + " (you)", screen);
+		Assert.Contains("text Player2: You", screen);
+		Assert.Contains("image PlayerIcon2: blue", screen);
+	}
 }

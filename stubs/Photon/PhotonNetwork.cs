@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -28,7 +28,7 @@ public class PhotonPlayer
 	public string NickName;
 	public Hashtable CustomProperties { get; } = new Hashtable();
 
-	public PhotonPlayer(int id, string name) { ID = id; NickName = name; }
+	internal PhotonPlayer(int id, string name) { ID = id; NickName = name; }
 
 	/// <summary>Merges the given properties; a null value removes its key.</summary>
 	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
@@ -102,12 +102,8 @@ public class PhotonView : MonoBehaviour
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		bool local = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer
-			|| target == PhotonTargets.AllBufferedViaServer || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
-		if (target != PhotonTargets.MasterClient || !local) {
-			PhotonServer.sent.Add(viewID + " " + methodName + (parameters == null ? "" : " " + string.Join(" ", parameters)));
-		}
-		if (local) Receive(methodName, parameters);
+		PhotonServer.sent.Add(viewID + " " + methodName + (parameters == null ? "" : " " + string.Join(" ", parameters)));
+		if (target == PhotonTargets.All) Receive(methodName, parameters);
 	}
 
 	internal void Receive(string methodName, object[] parameters)

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public override string name { get { return gameObject == null ? base.name : gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 	}
 

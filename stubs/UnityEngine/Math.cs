@@ -38,10 +38,6 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
@@ -54,10 +50,10 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
+	/// <summary>No rotation is drawn here, so a rotation holds nothing.</summary>
 	public struct Quaternion
 	{
-		public float x, y, z, w;
-		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
+		public static Quaternion identity { get { return new Quaternion(); } }
 	}
 
 	public struct Color
@@ -70,7 +66,7 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center, extents;
+		readonly Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
@@ -106,7 +102,7 @@ namespace UnityEngine
 		public static int Range(int min, int max) { return max > min ? rng.Next(min, max) : min; }
 	}
 
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum WrapMode { Once = 1, Clamp = 1 }
 
 	public struct Keyframe
 	{
@@ -117,7 +113,7 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		readonly Keyframe[] keys;
-		public WrapMode preWrapMode, postWrapMode;
+		public WrapMode postWrapMode;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		/// <summary>Cubic Hermite between the keys on their tangents; held at the end keys.</summary>

@@ -37,8 +37,7 @@ namespace UnityEngine
 		public float widthMultiplier = 1;
 		public float startWidth = 0.05f;
 		public int positionCount;
-		internal Vector3[] positions = new Vector3[0];
-		public void SetPositions(Vector3[] points) { positions = (Vector3[])points.Clone(); }
+		public void SetPositions(Vector3[] points) { }
 	}
 
 	public class TrailRenderer : Renderer
