@@ -25,7 +25,7 @@ public class AdvertisementManager : MonoBehaviour
 	/// </summary>
 	public void initAdManager()
 	{
-		mAdvertisementStaticInterstial = new AdvertisementStaticInterstial();
+		mAdvertisementStaticInterstial = gameObject.AddComponent<AdvertisementStaticInterstial>();
 		mAdvertisementStaticInterstial.initStaticAds();
 
 		ConfigureAdcolonyAds();

@@ -89,7 +89,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void InterstitialsWaitTheirIntervalInRealTimeEvenWhilePaused()
+	public void InterstitialsWaitTheirIntervalInRealTimeEvenWhilePausedAndAreCachedAgain()
 	{
 		Host host = Play.SinglePlayer();
 		var ads = Play.Find<AdvertisementManager>();
@@ -100,6 +100,9 @@ public class RuleTests
 		ads.showStaticInsterstial();
 		ads.showStaticInsterstial();
 		Assert.Single(Play.log.ToString().Split('\n'), l => l.StartsWith("chartboost interstitial"));
+		host.Frames(121 * 60);
+		ads.showStaticInsterstial();
+		Assert.Equal(2, Play.log.ToString().Split('\n').Count(l => l.StartsWith("chartboost interstitial")));
 	}
 
 	[Fact]
