@@ -2,7 +2,6 @@
 using System;
 using GAF.Core;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

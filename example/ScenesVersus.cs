@@ -1,5 +1,4 @@
 // The example host's versus parts: the lobby scene and the match's network parts.
-using GAF.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
