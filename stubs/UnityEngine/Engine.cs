@@ -161,8 +161,7 @@ namespace UnityEngine
 
 		internal static void Added(GameObject root)
 		{
-			var all = new List<GameObject>();
-			Collect(root, all);
+			List<GameObject> all = Tree(root);
 			objects.AddRange(all);
 			foreach (GameObject g in all) {
 				foreach (Component c in g.components) if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
@@ -170,10 +169,12 @@ namespace UnityEngine
 			if (!building) foreach (GameObject g in all) Wake(g);
 		}
 
-		static void Collect(GameObject g, List<GameObject> into)
+		/// <summary>The object and all below it.</summary>
+		static List<GameObject> Tree(GameObject g)
 		{
-			into.Add(g);
-			foreach (Transform child in g.transform.children) Collect(child.gameObject, into);
+			var all = new List<GameObject> { g };
+			foreach (Transform child in g.transform.children) all.AddRange(Tree(child.gameObject));
+			return all;
 		}
 
 		internal static void ComponentAdded(Component c)
@@ -199,16 +200,14 @@ namespace UnityEngine
 
 		internal static List<MonoBehaviour> ActiveBehaviours(GameObject g)
 		{
-			var all = new List<GameObject>();
-			Collect(g, all);
+			List<GameObject> all = Tree(g);
 			return all.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.isActiveAndEnabled).ToList();
 		}
 
 		internal static void ActivityChanged(GameObject g, List<MonoBehaviour> before)
 		{
 			if (building || g.isAsset || !objects.Contains(g)) return;
-			var all = new List<GameObject>();
-			Collect(g, all);
+			List<GameObject> all = Tree(g);
 			foreach (MonoBehaviour b in all.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList()) {
 				bool was = before.Contains(b), now = b.isActiveAndEnabled;
 				if (now && !was) Wake(b);
@@ -233,8 +232,7 @@ namespace UnityEngine
 		/// <summary>Takes a hierarchy out of the scene to serve as a prefab: never updated nor found.</summary>
 		public static GameObject Prefab(GameObject root)
 		{
-			var all = new List<GameObject>();
-			Collect(root, all);
+			List<GameObject> all = Tree(root);
 			foreach (GameObject g in all) {
 				g.isAsset = true;
 				objects.Remove(g);
@@ -260,8 +258,7 @@ namespace UnityEngine
 				behaviours.Remove(c as MonoBehaviour);
 				return;
 			}
-			var all = new List<GameObject>();
-			Collect(g, all);
+			List<GameObject> all = Tree(g);
 			foreach (GameObject x in all) {
 				foreach (Component c in x.components) {
 					var b = c as MonoBehaviour;
@@ -293,9 +290,7 @@ namespace UnityEngine
 			} finally {
 				building = false;
 			}
-			foreach (GameObject g in objects.Skip(first).ToList()) {
-				foreach (Component c in g.components.ToList()) if (c is MonoBehaviour && g.activeInHierarchy) Wake((MonoBehaviour)c);
-			}
+			foreach (GameObject g in objects.Skip(first).ToList()) Wake(g);
 		}
 	}
 
