@@ -15,6 +15,7 @@ using UnityEngine.UI;
 public class Host
 {
 	readonly Dictionary<Image, Sprite> builtSprites = new Dictionary<Image, Sprite>();
+	int sentShown;
 
 	public Host(bool touch)
 	{
@@ -33,6 +34,7 @@ public class Host
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0 || w[0].StartsWith("#")) return "";
 		try {
+			if (w[0] == "click" || w[0] == "mouse" || w[0] == "touch") Engine.RunStarts();
 			switch (w[0]) {
 			case "frames":
 				for (int i = int.Parse(w[1]); i > 0; i--) Engine.Frame();
@@ -56,16 +58,28 @@ public class Host
 			case "room": PhotonServer.OpenRoom(w[1]); return "";
 			case "load": PhotonServer.LoadLevel(int.Parse(w[1])); return "";
 			case "rpc": PhotonServer.Rpc(int.Parse(w[1]), w[2], w.Skip(3).Select(a => (object)int.Parse(a)).ToArray()); return "";
+			case "roomprop": PhotonServer.SetRoomProperty(w[1], int.TryParse(w[2], out int v) ? (object)v : w[2]); return "";
+			case "spawn": PhotonServer.Spawn(w[1], (Vector2)Camera.main.ScreenToWorldPoint(Point(w, 2))); return "";
+			case "drop": PhotonServer.Drop(); return "";
 			}
 			return "unknown command: " + line + "\n";
-		} catch (Exception e) when (e is InvalidOperationException || e is FormatException || e is IndexOutOfRangeException) {
-			return "error: " + e.Message + "\n";
+		} catch (Exception e) when (!Engine.rethrow) {
+			// As Unity logs a script's error and goes on, the host reports a command's error and reads on; tests see it thrown.
+			Exception cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+			return "error: " + cause.Message + "\n";
 		}
 	}
 
 	static Vector2 Point(string[] w, int at)
 	{
 		return new Vector2(float.Parse(w[at], CultureInfo.InvariantCulture), float.Parse(w[at + 1], CultureInfo.InvariantCulture));
+	}
+
+	/// <summary>A world point in screen pixels, as "X Y".</summary>
+	static string Pixels(Camera main, Vector3 world)
+	{
+		Vector3 v = main.WorldToViewportPoint(world);
+		return string.Format("{0:F0} {1:F0}", v.x * Screen.width, v.y * Screen.height);
 	}
 
 	/// <summary>A UI button's persistent onClick: a public method of the scene's component of that type.</summary>
@@ -97,10 +111,13 @@ public class Host
 		var playing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(x => x.isPlaying).Select(x => x.name).ToList();
 		if (playing.Count > 0) s.AppendFormat("audio: {0}\n", string.Join(" ", playing));
 		Camera main = Camera.main;
+		foreach (LineRenderer l in UnityEngine.Object.FindObjectsOfType<LineRenderer>().Where(x => x.enabled && x.widthMultiplier > 0 && x.positionCount > 0)) {
+			s.AppendFormat("line {0}: {1} to {2}\n", l.name, Pixels(main, l.GetPosition(0)), Pixels(main, l.GetPosition(l.positionCount - 1)));
+		}
+		foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>().Where(x => !x.enabled)) s.AppendFormat("camera {0} off\n", c.name);
 		int eggLayer = LayerMask.NameToLayer("egg");
 		foreach (SpriteRenderer r in UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(x => x.gameObject.layer == eggLayer && x.enabled)) {
-			Vector3 v = main.WorldToViewportPoint(r.transform.position);
-			if (v.y <= 1) s.AppendFormat("egg {0} at {1:F0} {2:F0}\n", r.name, v.x * Screen.width, v.y * Screen.height);
+			if (main.WorldToViewportPoint(r.transform.position).y <= 1) s.AppendFormat("egg {0} at {1}\n", r.name, Pixels(main, r.transform.position));
 		}
 		Room room = PhotonNetwork.room;
 		if (room != null) {
@@ -108,6 +125,10 @@ public class Host
 				string.Join(", ", PhotonNetwork.playerList.Select(p => string.Join(" ", new[] { p.ID + " " + p.NickName + (p.ID == PhotonNetwork.player.ID ? " (you)" : "") }.Concat(p.CustomProperties.Select(q => q.Key + "=" + q.Value))))));
 			foreach (PhotonView v in UnityEngine.Object.FindObjectsOfType<PhotonView>()) s.AppendFormat("view {0} {1}\n", v.viewID, v.name);
 		}
+		foreach (TargetCircleRotate marker in UnityEngine.Object.FindObjectsOfType<TargetCircleRotate>()) {
+			s.AppendFormat("marker {0} on view {1}\n", marker.GetComponent<SpriteRenderer>().sprite?.name, marker.transform.parent.GetComponent<PhotonView>().viewID);
+		}
+		for (; sentShown < PhotonServer.sent.Count; sentShown++) s.AppendFormat("sent {0}\n", PhotonServer.sent[sentShown]);
 		return s.ToString();
 	}
 }

@@ -239,7 +239,9 @@ public static partial class Scenes
 		var ball = new GameObject("Ball" + n);
 		ball.tag = "ball";
 		Drawn(ball, 0.6f, 0.6f);
-		ball.AddComponent<Rigidbody2D>();
+		Rigidbody2D body = ball.AddComponent<Rigidbody2D>();
+		body.bodyType = RigidbodyType2D.Kinematic;
+		body.gravityScale = 0;
 		ball.AddComponent<CircleCollider2D>().radius = 0.3f;
 		ball.AddComponent<TrailRenderer>();
 		ball.AddComponent<BallController>();
@@ -253,7 +255,7 @@ public static partial class Scenes
 		GameObject egg = Obj(eggName, holder.transform);
 		egg.layer = eggLayer;
 		Drawn(egg, 0.8f, 1);
-		egg.AddComponent<Rigidbody2D>();
+		egg.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 		egg.AddComponent<CircleCollider2D>().radius = 0.4f;
 		egg.AddComponent<TargetHitDetect>();
 		splash = Obj("Splash", egg.transform, 0, 0, false);
@@ -316,7 +318,7 @@ public static partial class Scenes
 		egg.tag = "fire_egg";
 		egg.layer = eggLayer;
 		Drawn(egg, 0.8f, 1);
-		egg.AddComponent<Rigidbody2D>();
+		egg.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 		egg.AddComponent<CircleCollider2D>().radius = 0.4f;
 		egg.AddComponent<TargetHitDetect>();
 		FireEggController fire = egg.AddComponent<FireEggController>();

@@ -108,7 +108,6 @@ public class LevelManager : MonoBehaviour{
 	void increamentDisplayScore(int increamentBy){
 		score += increamentBy;
 		levelScore += increamentBy;
-		eggHit++;
 		mScoreText.text = levelScore.ToString () + "/" + score.ToString ();
 		if (!isMultiPlayer) {
 			mEggRemainingText.text = (mLevelObject.numEggs - eggHit).ToString ();
@@ -128,6 +127,8 @@ public class LevelManager : MonoBehaviour{
 			PlayerPrefs.SetInt (GameManager.instance.TOTAL_PLAY_KEY, PlayerPrefs.GetInt (GameManager.instance.TOTAL_PLAY_KEY, 0) + 1);
 		} else {
 			PlayerPrefs.SetInt (GameManager.instance.GROUP_PLAY_KEY, PlayerPrefs.GetInt (GameManager.instance.GROUP_PLAY_KEY, 0) + 1);
+			// The 10-egg entry fee, paid by every player when its match starts.
+			PlayerPrefs.SetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY, PlayerPrefs.GetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY)-10);
 		}
 
 		currentLevel = 1;
@@ -186,6 +187,7 @@ public class LevelManager : MonoBehaviour{
 		}
 
 		// EGG text
+		eggHit++;
 		if (mEggType == GameManager.EGG_TYPE.WHITE_EGG) {
 			increamentDisplayScore (score);
 			displayEggScoreTextBubble (score, position);
@@ -223,7 +225,7 @@ public class LevelManager : MonoBehaviour{
 		scoreTextController.getTextMesh().color = new Color (0.45f, 50.0f / 255.0f, 59.0f/ 255.0f,1.0f);
 		scoreTextController.getTextMesh ().text = "COMBO x" + hitCount.ToString ();
 		// The score is multiplied by the hit count, so a combo of 3 at 10 points adds 30; eggHit
-		// still rises by only one.
+		// does not rise, as each egg was counted when it burst.
 		increamentDisplayScore (score * hitCount);
 	}
 

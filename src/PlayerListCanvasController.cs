@@ -111,8 +111,6 @@ public class PlayerListCanvasController : MonoBehaviour {
 			 		hashtable.Add(GameManager.instance.TOTAL_PLAYER_IN_ROOM_KEY, PhotonNetwork.playerList.Length);
 				 	PhotonNetwork.room.SetCustomProperties(hashtable);
 					PhotonNetwork.LoadLevel(3);
-					// The 10-egg entry fee is deducted here, on the host only.
-					PlayerPrefs.SetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY, PlayerPrefs.GetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY)-10);
 					Debug.Log("Load Level and sync");
 
 					if(PhotonNetwork.room != null) {

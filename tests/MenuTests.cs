@@ -8,7 +8,6 @@ public class MenuTests
 	public void MenuStartsEitherModeShowsStatisticsSoundRateAndLeaderboards()
 	{
 		Host host = Play.Start();
-		host.Frames(1);
 		PlayerPrefs.SetInt("highscore", 7);
 		PlayerPrefs.SetInt("golden_egg_available", 120);
 		host.Run("click SceneLoader.showInfoScreen");

@@ -24,11 +24,13 @@ public class RuleTests
 		GameObject[] two = Play.Eggs("egg01").Take(2).ToArray();
 		two[0].transform.position = new Vector3(-1, 0, 0);
 		two[1].transform.position = new Vector3(-1, 1.5f, 0);
+		int eggsLeft = int.Parse(Play.Find<LevelManager>().mEggRemainingText.text);
 		host.Throw(new Vector3(-1, 0.5f, 0));
 		host.Frames(60);
 		string screen = host.Show();
 		Assert.Contains("textmesh ScoreText(Clone): COMBO x2", screen);
 		Assert.Contains("text Score: 10/10", screen);
+		Assert.Contains("text EggsLeft: " + (eggsLeft - 2), screen);
 	}
 
 	[Fact]

@@ -55,6 +55,10 @@ public class SinglePlayerTests
 		GameObject egg = Play.Eggs("egg01")[0];
 		string before = host.Show();
 		host.Aim(egg.transform.position);
+		string dragging = host.Show();
+		Assert.Contains("line Catapult: 610 146 to 672 146", dragging);
+		Assert.Matches("line HintLine: \\d+ \\d+ to \\d+ \\d+", dragging);
+		Assert.DoesNotContain(dragging.Split('\n').First(l => l.StartsWith("line HintLine")), before);
 		var catapult = Play.Find<CataPultController>();
 		Assert.True(catapult.isDraggingCatapult());
 		Assert.True(egg.GetComponent<TargetHitDetect>().getIsTargeting());
@@ -119,6 +123,7 @@ public class SinglePlayerTests
 		host.Frames(40);
 		Assert.True(fire.GetComponent<FireEggController>().isUsedEgg);
 		Assert.True(fire.GetComponent<FireEggController>().mParticleSplash.gameObject.activeSelf);
+		host.Until(() => !fire.activeSelf, 3);
 		Assert.Equal(GameManager.GAMESTATE.START, State);
 
 		host.Until(() => UnityEngine.Object.FindObjectsOfType<FireEggController>().Any(f => !f.isUsedEgg), 90);
@@ -217,6 +222,7 @@ public class SinglePlayerTests
 		Assert.False(rig.mEggCamera.enabled);
 		Assert.Equal("Paused", UnityEngine.Audio.AudioMixerSnapshot.current.name);
 		Assert.Contains("animator PauseMenu: show_pause", host.Show());
+		Assert.Contains("camera EggCamera off", host.Show());
 		float time = Time.time;
 		host.Frames(60);
 		Assert.Equal(time, Time.time);

@@ -53,6 +53,7 @@ public class VersusTests
 
 		PlayerPrefs.SetInt("golden_egg_available", 25);
 		host.Run("click Launcher.buttonJoinRandomRoom");
+		host.Run("click Launcher.buttonJoinRandomRoom");
 		Assert.Contains("animator VersusMenu: egg_reduction show_multiplayer_menu", host.Show());
 		Assert.Contains("CoinReduction", Play.Find<GAF.Core.GAFMovieClip>().name);
 		host.Until(() => PhotonNetwork.room != null, 2);
@@ -66,6 +67,7 @@ public class VersusTests
 		Assert.Contains("text Player2: Bob", screen);
 		Assert.Contains("image PlayerIcon1: red", screen);
 		host.Until(() => Engine.scene == 3, 10);
+		host.Frames(1);
 		Assert.Equal(15, PlayerPrefs.GetInt("golden_egg_available"));
 		Assert.False(PhotonNetwork.room.IsOpen);
 		Assert.Equal(2, PhotonNetwork.room.CustomProperties["np"]);
@@ -83,7 +85,7 @@ public class VersusTests
 		Assert.DoesNotContain("show_cancel", host.Show());
 		Assert.Contains("animator VersusMenu: show_multiplayer_menu", host.Show());
 
-		PhotonNetwork.Disconnect();
+		host.Run("drop");
 		host.Frames(1);
 		Assert.Contains("text Progress: Network error reconnecting...", host.Show());
 		Assert.DoesNotContain("show_multiplayer_menu", host.Show());
@@ -109,7 +111,7 @@ public class VersusTests
 		Assert.Contains(view + " " + (egg.name == "egg01" ? "setHitLabel 0" : "setHitText 0"), PhotonServer.sent);
 		host.Run("mouse up");
 		host.Frames(60);
-		Assert.Contains(view + " blastEgg", PhotonServer.sent);
+		Assert.Contains("sent " + view + " blastEgg", host.Show());
 		int score = Play.Find<LevelManager>().getScore();
 		Assert.True(score > 0);
 		host.Frames(130);
@@ -140,15 +142,22 @@ public class VersusTests
 		Assert.Equal(1, Time.timeScale);
 	}
 
-	/// <summary>Joins the room that Alice opened and follows her into the match.</summary>
+	/// <summary>Joins the room that Alice opened with her colour, takes the next colour and follows her into the match.</summary>
 	static Host Joined()
 	{
 		Host host = Lobby(20);
 		host.Run("room Alice");
+		host.Run("roomprop ci 0");
+		host.Run("roomprop 1_c 0");
 		host.Run("click Launcher.buttonJoinRandomRoom");
 		host.Until(() => PhotonNetwork.room != null, 2);
 		Assert.False(PhotonNetwork.isMasterClient);
 		Assert.Equal(2, PhotonNetwork.player.ID);
+		host.Until(() => host.Show().Contains("text Player2: You"), 6);
+		string screen = host.Show();
+		Assert.Contains("ci=1 1_c=0 2_c=1: 1 Alice, 2 " + PhotonNetwork.playerName + " (you)", screen);
+		Assert.Contains("text Player2: You", screen);
+		Assert.Contains("image PlayerIcon2: blue", screen);
 		host.Run("load 3");
 		host.Frames(1);
 		Assert.Equal(3, Engine.scene);
@@ -164,6 +173,12 @@ public class VersusTests
 		host.Until(() => State == GameManager.GAMESTATE.START, 1);
 		host.Frames(300);
 		Assert.DoesNotContain("view 1001", host.Show());
+		host.Run("spawn NetworkWhiteEgg 900 500");
+		host.Frames(1);
+		host.Shoot(Play.Eggs("egg01").Single());
+		host.Frames(60);
+		Assert.Contains("sent 1001 blastEgg", host.Show());
+		Assert.Equal(1, Play.Find<LevelManager>().getScore());
 
 		host.Run("prop Alice score 12");
 		host.Run("rpc 1 gameOverRPC");
@@ -172,7 +187,7 @@ public class VersusTests
 		Assert.Contains("text FinalName2: You", screen);
 		Assert.True(Play.Find<CanvasManagerMultiplayer>().mGameOverObject.activeSelf);
 		Assert.Equal(0, PlayerPrefs.GetInt("group_play_win"));
-		Assert.Equal(20, PlayerPrefs.GetInt("golden_egg_available"));
+		Assert.Equal(10, PlayerPrefs.GetInt("golden_egg_available"));
 	}
 
 	[Fact]
@@ -183,7 +198,7 @@ public class VersusTests
 		host.Run("pause");
 		host.Frames(1);
 		Assert.Contains("text LeaveText: Disconnected 5", host.Show());
-		host.Frames(60);
+		host.Frames(61);
 		Assert.Contains("text LeaveText: Disconnected 4", host.Show());
 		host.Until(() => Engine.scene == 2, 6);
 		host.Until(() => PhotonNetwork.connected, 3);
@@ -199,8 +214,7 @@ public class VersusTests
 		int view = rpc.GetComponent<PhotonView>().viewID;
 		host.Run("rpc " + view + " setHitLabel 5");
 		host.Frames(30);
-		Assert.True(rpc.targetCircle.gameObject.activeSelf);
-		Assert.Equal("blue_marker", rpc.targetCircle.sprite.name);
+		Assert.Contains("marker blue_marker on view " + view, host.Show());
 		Assert.InRange(rpc.targetCircle.transform.eulerAngles.z, 300, 330);
 		host.Run("rpc " + view + " setHitLabel -1");
 		Assert.False(rpc.targetCircle.gameObject.activeSelf);
@@ -221,24 +235,5 @@ public class VersusTests
 		host.Frames(7);
 		Assert.Contains("1 gameOverRPC", PhotonServer.sent);
 		Assert.Contains("animator VersusGameOver: show_gameover", host.Show());
-	}
-
-	[Fact]
-	public void APlayerWhoJoinsARoomWithColoursTakesTheNextColour()
-	{
-		Host host = Lobby(20);
-		host.Run("click Launcher.buttonJoinRandomRoom");
-		host.Until(() => PhotonNetwork.room != null, 2);
-		host.Run("join Bob");
-		host.Run("click PlayerListCanvasController.buttonCancelFindingPlayer");
-		host.Frames(1);
-		host.Run("click Launcher.buttonJoinRandomRoom");
-		host.Until(() => PhotonNetwork.room != null, 2);
-		Assert.False(PhotonNetwork.isMasterClient);
-		host.Frames(6 * 60);
-		string screen = host.Show();
-		Assert.Contains("room Room1 open, ci=1 1_c=0 3_c=1: 2 Bob, 3 " + PhotonNetwork.playerName + " (you)", screen);
-		Assert.Contains("text Player2: You", screen);
-		Assert.Contains("image PlayerIcon2: blue", screen);
 	}
 }

@@ -66,6 +66,9 @@ public class Room
 
 	public int PlayerCount { get { return players.Count; } }
 
+	/// <summary>Open, with a free seat.</summary>
+	internal bool HasSeat { get { return IsOpen && (MaxPlayers == 0 || PlayerCount < MaxPlayers); } }
+
 	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
 	{
 		Merge(CustomProperties, propertiesToSet);
@@ -119,11 +122,12 @@ public static class PhotonNetwork
 {
 	internal static Room current;
 	static int lastViewId;
+	static bool joining;
 
 	static PhotonNetwork()
 	{
 		Engine.resets.Add(() => {
-			connected = false; current = null; lastViewId = 0;
+			connected = false; current = null; lastViewId = 0; joining = false;
 			player = new PhotonPlayer(-1, "");
 			PhotonServer.rooms.Clear(); PhotonServer.sent.Clear(); PhotonServer.roomsMade = 0;
 		});
@@ -164,13 +168,24 @@ public static class PhotonNetwork
 		Later(() => { Leave(); connected = false; }, "OnDisconnectedFromPhoton");
 	}
 
+	/// <summary>A join or create goes ahead only when connected, not joining and in no room.</summary>
+	static bool CanJoin(string operation)
+	{
+		if (connected && current == null && !joining) {
+			joining = true;
+			return true;
+		}
+		Debug.LogError(operation + " failed: " + (connected ? "the client is joining or in a room" : "not connected"));
+		return false;
+	}
+
 	/// <summary>Joins an open room with a free seat, else reports that none was found.</summary>
 	public static bool JoinRandomRoom()
 	{
-		if (!connected || current != null) return false;
-		Room found = PhotonServer.rooms.FirstOrDefault(r => r.IsOpen && (r.MaxPlayers == 0 || r.PlayerCount < r.MaxPlayers));
+		if (!CanJoin("JoinRandomRoom")) return false;
+		Room found = PhotonServer.rooms.FirstOrDefault(r => r.HasSeat);
 		if (found == null) {
-			Later(() => { }, "OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
+			Later(() => joining = false, "OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
 		} else {
 			Later(() => Enter(found), "OnJoinedRoom");
 		}
@@ -179,7 +194,7 @@ public static class PhotonNetwork
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
-		if (!connected || current != null) return false;
+		if (!CanJoin("CreateRoom")) return false;
 		var created = new Room { Name = roomName ?? "Room" + ++PhotonServer.roomsMade, MaxPlayers = roomOptions == null ? 0 : roomOptions.MaxPlayers };
 		PhotonServer.rooms.Add(created);
 		Later(() => Enter(created), "OnJoinedRoom");
@@ -193,6 +208,7 @@ public static class PhotonNetwork
 		foreach (var pair in player.CustomProperties) me.CustomProperties[pair.Key] = pair.Value;
 		player = me;
 		current = r;
+		joining = false;
 	}
 
 	/// <summary>Leaves the room; back on the master server, PUN reports the connection again.</summary>
@@ -216,6 +232,12 @@ public static class PhotonNetwork
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
 	{
+		return Spawn(prefabName, position, player.ID);
+	}
+
+	/// <summary>Instantiates a network prefab whose views the given player owns.</summary>
+	internal static GameObject Spawn(string prefabName, Vector3 position, int ownerId)
+	{
 		GameObject prefab = Resources.Load<GameObject>(prefabName);
 		if (prefab == null) {
 			Debug.LogError("PhotonNetwork.Instantiate: no prefab named " + prefabName);
@@ -223,7 +245,7 @@ public static class PhotonNetwork
 		}
 		GameObject made = UnityEngine.Object.Instantiate(prefab);
 		made.transform.position = position;
-		foreach (PhotonView view in made.GetComponentsInChildren<PhotonView>()) view.viewID = player.ID * 1000 + ++lastViewId;
+		foreach (PhotonView view in made.GetComponentsInChildren<PhotonView>()) view.viewID = ownerId * 1000 + ++lastViewId;
 		return made;
 	}
 
@@ -238,7 +260,8 @@ public static class PhotonNetwork
 
 /// <summary>
 /// The game server's side, in process, for the example and the tests: other players join, leave,
-/// set properties, open rooms, load a scene as master and send RPCs to the local client's views.
+/// set properties, open rooms, load a scene as master, set room properties, instantiate network
+/// prefabs as master, send RPCs to the local client's views and drop the connection.
 /// </summary>
 public static class PhotonServer
 {
@@ -254,7 +277,13 @@ public static class PhotonServer
 		return PhotonNetwork.current;
 	}
 
-	public static void Join(string name) { Local().Add(name); }
+	/// <summary>Another player joins the local player's room; a full or closed room seats nobody.</summary>
+	public static void Join(string name)
+	{
+		Room r = Local();
+		if (!r.HasSeat) throw new InvalidOperationException("the room is full or closed");
+		r.Add(name);
+	}
 
 	public static void Leave(string name)
 	{
@@ -282,6 +311,27 @@ public static class PhotonServer
 	{
 		Local();
 		if (PhotonNetwork.automaticallySyncScene) SceneManager.LoadScene(index);
+	}
+
+	/// <summary>Another client sets a property of the local player's room, else of the room opened last.</summary>
+	public static void SetRoomProperty(string key, object value)
+	{
+		Room r = PhotonNetwork.current ?? rooms.LastOrDefault();
+		if (r == null) throw new InvalidOperationException("there is no room");
+		r.SetCustomProperties(new Hashtable { { key, value } });
+	}
+
+	/// <summary>The room's master instantiates a network prefab, as on its own client.</summary>
+	public static void Spawn(string prefabName, Vector3 position)
+	{
+		PhotonNetwork.Spawn(prefabName, position, Local().masterId);
+	}
+
+	/// <summary>The connection to the local client drops.</summary>
+	public static void Drop()
+	{
+		if (!PhotonNetwork.connected) throw new InvalidOperationException("not connected");
+		PhotonNetwork.Disconnect();
 	}
 
 	public static void Rpc(int viewId, string method, object[] args)

@@ -59,9 +59,7 @@ namespace UnityEngine
 			var due = nextFrame.ToList();
 			nextFrame.Clear();
 			foreach (Action a in due) a();
-			foreach (MonoBehaviour b in behaviours.ToList()) {
-				if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; Call(b, "Start"); }
-			}
+			RunStarts();
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.timeScale > 0) {
 				fixedAccumulator -= Time.fixedDeltaTime;
@@ -79,6 +77,14 @@ namespace UnityEngine
 			foreach (Object o in toDestroy.ToList()) DestroyNow(o);
 			toDestroy.Clear();
 			LoadPending();
+		}
+
+		/// <summary>Calls the Start that is due on each behaviour, in the order they were created; input reaches a scene after these.</summary>
+		public static void RunStarts()
+		{
+			foreach (MonoBehaviour b in behaviours.ToList()) {
+				if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; Call(b, "Start"); }
+			}
 		}
 
 		/// <summary>Runs an action at the start of the next frame, as the outside services' callbacks arrive.</summary>

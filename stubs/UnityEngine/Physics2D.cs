@@ -1,5 +1,5 @@
-// Stand-in for Unity's 2D physics, plain: bodies move by velocity and MovePosition with no gravity,
-// circle colliders are triggers that report the pairs that begin to overlap (swept over the step,
+// Stand-in for Unity's 2D physics, plain: bodies move by velocity and MovePosition, Dynamic ones
+// fall with gravity times their gravityScale, circle colliders are triggers that report the pairs that begin to overlap (swept over the step,
 // so a fast ball does not pass through an egg), and a raycast finds the nearest circle.
 using System;
 using System.Collections.Generic;
@@ -11,8 +11,9 @@ namespace UnityEngine
 
 	public class Rigidbody2D : Component
 	{
-		public RigidbodyType2D bodyType = RigidbodyType2D.Kinematic;
+		public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 		public Vector2 velocity;
+		public float gravityScale = 1;
 		public float angularVelocity;
 		public float mass = 1;
 		internal Vector2? target;
@@ -53,6 +54,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
+		static readonly Vector2 gravity = new Vector2(0, -9.81f);
 		static HashSet<(CircleCollider2D, CircleCollider2D)> touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
 		internal static void Reset() { touching.Clear(); }
@@ -73,7 +75,10 @@ namespace UnityEngine
 					p = new Vector3(t.x, t.y, p.z);
 					body.target = null;
 				}
-				if (body.bodyType == RigidbodyType2D.Dynamic) p = p + (Vector3)(body.velocity * Time.fixedDeltaTime);
+				if (body.bodyType == RigidbodyType2D.Dynamic) {
+					body.velocity = body.velocity + gravity * (body.gravityScale * Time.fixedDeltaTime);
+					p = p + (Vector3)(body.velocity * Time.fixedDeltaTime);
+				}
 				body.transform.position = p;
 			}
 			var now = new HashSet<(CircleCollider2D, CircleCollider2D)>();

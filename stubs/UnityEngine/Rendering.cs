@@ -37,7 +37,9 @@ namespace UnityEngine
 		public float widthMultiplier = 1;
 		public float startWidth = 0.05f;
 		public int positionCount;
-		public void SetPositions(Vector3[] points) { }
+		Vector3[] points = new Vector3[0];
+		public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
+		public Vector3 GetPosition(int index) { return points[index]; }
 	}
 
 	public class TrailRenderer : Renderer
