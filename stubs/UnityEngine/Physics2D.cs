@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, plain: bodies move by velocity and MovePosition, Dynamic ones
-// fall with gravity times their gravityScale, circle colliders are triggers that report the pairs that begin to overlap (swept over the step,
-// so a fast ball does not pass through an egg), and a raycast finds the nearest circle.
+// fall with gravity times their gravityScale, circle colliders are triggers that report the pairs
+// that begin to overlap (swept over the step, so a fast ball does not pass through an egg), and a
+// raycast finds the nearest circle.
 using System;
 using System.Collections.Generic;
 using System.Linq;
