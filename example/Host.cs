@@ -75,8 +75,8 @@ public class Host
 		return new Vector2(float.Parse(w[at], CultureInfo.InvariantCulture), float.Parse(w[at + 1], CultureInfo.InvariantCulture));
 	}
 
-	/// <summary>A world point in screen pixels, as "X Y".</summary>
-	static string Pixels(Camera main, Vector3 world)
+	/// <summary>A world point in screen pixels, as "X Y", through the given main camera.</summary>
+	public static string Pixels(Camera main, Vector3 world)
 	{
 		Vector3 v = main.WorldToViewportPoint(world);
 		return string.Format("{0:F0} {1:F0}", v.x * Screen.width, v.y * Screen.height);

@@ -65,19 +65,13 @@ public static class Play
 		return (from + d * t - p).magnitude;
 	}
 
-	static string Pixels(Vector3 world)
-	{
-		Vector3 v = Camera.main.WorldToViewportPoint(world);
-		return string.Format("{0:F0} {1:F0}", v.x * Screen.width, v.y * Screen.height);
-	}
-
 	/// <summary>Pulls the catapult away from the point and holds it there for a few frames.</summary>
 	public static string Aim(this Host host, Vector3 target, bool touch = false)
 	{
 		Vector3 centre = Find<CataPultController>().getCentreCatapult();
 		Vector3 d = target - centre;
-		string pull = Pixels(centre - d / d.magnitude * 1.6f);
-		host.Run((touch ? "touch began " : "mouse down ") + Pixels(centre + Vector3.down * 0.2f));
+		string pull = Host.Pixels(Camera.main, centre - d / d.magnitude * 1.6f);
+		host.Run((touch ? "touch began " : "mouse down ") + Host.Pixels(Camera.main, centre + Vector3.down * 0.2f));
 		host.Frames(2);
 		host.Run((touch ? "touch moved " : "mouse move ") + pull);
 		host.Frames(3);
