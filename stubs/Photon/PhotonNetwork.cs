@@ -168,8 +168,8 @@ public static class PhotonNetwork
 		Later(() => { Leave(); connected = false; }, "OnDisconnectedFromPhoton");
 	}
 
-	/// <summary>A join or create goes ahead only when connected, not joining and in no room.</summary>
-	static bool CanJoin(string operation)
+	/// <summary>Begins a join or create when connected, not joining and in no room; else logs why and refuses.</summary>
+	static bool BeginJoin(string operation)
 	{
 		if (connected && current == null && !joining) {
 			joining = true;
@@ -182,7 +182,7 @@ public static class PhotonNetwork
 	/// <summary>Joins an open room with a free seat, else reports that none was found.</summary>
 	public static bool JoinRandomRoom()
 	{
-		if (!CanJoin("JoinRandomRoom")) return false;
+		if (!BeginJoin("JoinRandomRoom")) return false;
 		Room found = PhotonServer.rooms.FirstOrDefault(r => r.HasSeat);
 		if (found == null) {
 			Later(() => joining = false, "OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
@@ -194,7 +194,7 @@ public static class PhotonNetwork
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
-		if (!CanJoin("CreateRoom")) return false;
+		if (!BeginJoin("CreateRoom")) return false;
 		var created = new Room { Name = roomName ?? "Room" + ++PhotonServer.roomsMade, MaxPlayers = roomOptions == null ? 0 : roomOptions.MaxPlayers };
 		PhotonServer.rooms.Add(created);
 		Later(() => Enter(created), "OnJoinedRoom");
