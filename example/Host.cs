@@ -45,7 +45,7 @@ public class Host
 				Input.SetMouse(w[1] == "up" ? (Vector2)Input.mousePosition : Point(w, 2), w[1] == "down" ? true : w[1] == "up" ? false : (bool?)null);
 				return "";
 			case "touch":
-				Input.SetTouch(w[1] == "began" ? TouchPhase.Began : w[1] == "moved" ? TouchPhase.Moved : TouchPhase.Ended, Point(w, 2));
+				Input.SetTouch(w.Length > 4 ? int.Parse(w[4]) : 0, w[1] == "began" ? TouchPhase.Began : w[1] == "moved" ? TouchPhase.Moved : TouchPhase.Ended, Point(w, 2));
 				return "";
 			case "pause":
 			case "resume":

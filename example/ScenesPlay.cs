@@ -71,6 +71,7 @@ public static partial class Scenes
 		embers.directionMotionInitial = new Vector3(1, 1, 0);
 		embers.initialvelocityX = 0.2f;
 		embers.initialvelocityY = 0.2f;
+		embers.deaccelerationY = 0.01f;
 		for (int i = 0; i < 3; i++) {
 			GameObject nestEgg = Obj("NestEgg" + (i + 1), null, -1 + i, 4);
 			Drawn(nestEgg, 0.8f, 1);

@@ -129,9 +129,10 @@ public class ButtonController : MonoBehaviour
 
 	void OnApplicationPause(bool pause)
 	{
-		// Pausing only when timeScale is 1 avoids overwriting mLastState while already paused, at
-		// game over or at level up; the handler runs for both pause and resume.
-		if(Time.timeScale==1 ){
+		// The handler runs for both pause and resume, and with false at start, so only a pause
+		// pauses; only when timeScale is 1, so mLastState is not overwritten while already paused,
+		// at game over or at level up.
+		if(pause && Time.timeScale==1 ){
 			pauseGame();
 		}
 	}

@@ -85,6 +85,9 @@ public class ButtonControllerMultiplayer : PunBehaviour {
 			//Just leave the room
 			leaveRoom ();
 		}
+		// A disconnect can come while game over holds the time scale at 0, and the lobby needs
+		// it back.
+		Time.timeScale = 1.0f;
 		SceneManager.LoadScene (2);
 	}
 
@@ -100,13 +103,14 @@ public class ButtonControllerMultiplayer : PunBehaviour {
 	}
 
 	/// <summary>
-	/// Counts down from time to 0 one second at a time and restarts itself; once it goes below 0 it
-	/// returns to scene 2.
+	/// Counts down from time to 0 one second of real time at a time, so it runs on while the
+	/// game-over screen holds timeScale at 0, and restarts itself; once it goes below 0 it returns
+	/// to scene 2.
 	/// </summary>
 	IEnumerator countDown(int time)
 	{
 		mPauseText.text = "Disconnected " + time;
-		yield return new WaitForSeconds (1.0f);
+		yield return new WaitForSecondsRealtime (1.0f);
 		time--;
 		if (time >= 0) {
 			StartCoroutine (countDown (time));
@@ -140,8 +144,9 @@ public class ButtonControllerMultiplayer : PunBehaviour {
 		progressBarPower.enabled = false;
 	}
 	void OnApplicationPause(bool pause) {
-		// Disconnects when the app is paused, so coming back goes through the disconnect path.
-		if (PhotonNetwork.connected) {
+		// Disconnects when the app is paused, not when it resumes or starts, so coming back goes
+		// through the disconnect path.
+		if (pause && PhotonNetwork.connected) {
 
 			PhotonNetwork.Disconnect ();
 		}

@@ -81,6 +81,7 @@ public class CanvasManagerMultiplayer : MonoBehaviour {
 		for (int i = 0; i < mPlayerText.Length; i++) {
 			if (mPlayerArray.Length > i) {
 				mPlayerText [i].enabled = true;
+				mPlayerImage [i].enabled = true;
 				mPlayerText [i].text = 
 					(PhotonNetwork.player.NickName.Equals (mPlayerArray [i].NickName)?"You":mPlayerArray [i].NickName) + "  " +
 					(mPlayerArray [i].GetScore() < 10 ? string.Format ("{0:00}", mPlayerArray [i].GetScore()) : mPlayerArray [i].GetScore().ToString());

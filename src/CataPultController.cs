@@ -103,7 +103,7 @@ public class CataPultController : MonoBehaviour
 		mLineRenderer.positionCount = mLinePoints.Length;
 		mLineRenderer.SetPositions(mLinePoints);
 		mLineRenderer.sortingLayerName = "Ball";
-		mLineRenderer.sortingLayerID = 0;
+		mLineRenderer.sortingOrder = 0;
 	}
 
 	void drawCatapult()
@@ -117,7 +117,7 @@ public class CataPultController : MonoBehaviour
             mLineRenderer.positionCount = mLinePoints.Length;
             mLineRenderer.SetPositions(mLinePoints);
             mLineRenderer.sortingLayerName = "Ball";
-            mLineRenderer.sortingLayerID = 0;
+            mLineRenderer.sortingOrder = 0;
 
 
 
@@ -169,7 +169,7 @@ public class CataPultController : MonoBehaviour
         if (isMobileDevice)
         {
             // A drag starts only on a touch that begins inside the catapult sprite; that touch's
-            // index is then followed until it ends or is cancelled.
+            // fingerId is then followed until it ends or is cancelled.
             if (!isDragging)
             {
                 for (int i = 0; i < Input.touchCount; i++)
@@ -180,7 +180,7 @@ public class CataPultController : MonoBehaviour
                         if (mCatapultRenderer.bounds.Contains(mInput))
                         {
                             isDragging = true;
-                            indexTracking = i;
+                            indexTracking = Input.GetTouch(i).fingerId;
                             break;
                         }
                     }
@@ -191,9 +191,9 @@ public class CataPultController : MonoBehaviour
 
                 for (int i = 0; i < Input.touchCount; i++)
                 {
-                    // The stored value is the touch's index in this frame, not its fingerId, so it
-                    // can point at another finger if touches are added or removed.
-                    if (indexTracking == i)
+                    // The fingerId stays with its finger when other touches are added or removed,
+                    // while the touch's index in this frame does not.
+                    if (indexTracking == Input.GetTouch(i).fingerId)
                     {
 
                         if (Input.GetTouch(i).phase == TouchPhase.Canceled)

@@ -77,7 +77,7 @@ public class EggDropController : MonoBehaviour {
                 // A random side is picked, but when that side has no room for distanceBetweenEggs
                 // past the margin the other side is used, so eggs are never spaced closer than
                 // that.
-                if(xPosLatEgg > marginSideScreen + distanceBetweenEggs) {
+                if(xPosLatEgg > leftXCoordinateWorldSpace + marginSideScreen + distanceBetweenEggs) {
                     dropEggFromLeft();
                 }
                 else{

@@ -66,7 +66,7 @@ public class EggDropControllerMultiplayer : Photon.PunBehaviour {
 			// Picks a side at random, but falls back to the other side when the chosen one has no
 			// room left past the margin plus spacing.
 			if (value > 0.5f) {
-				if (xPosLatEgg > marginSideScreen + distanceBetweenEggs) {
+				if (xPosLatEgg > leftXCoordinateWorldSpace + marginSideScreen + distanceBetweenEggs) {
 					dropEggFromLeft();
 				}else {
 					dropEggFromRight();

@@ -17,16 +17,17 @@ public class FireParticleMotionController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        
+        velocityX = initialvelocityX;
+        velocityY = initialvelocityY;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // deaccelerationX is added, so velocityX stays at initialvelocityX; velocityY is
-        // recomputed from the initial value each frame and never builds up over time.
-        velocityX = Mathf.Clamp(initialvelocityX + Time.deltaTime * deaccelerationX, -initialvelocityX, initialvelocityX);
-        velocityY = Mathf.Clamp(initialvelocityY - Time.deltaTime * deaccelerationY, -initialvelocityY, initialvelocityY);
+        // The velocities change from frame to frame within plus and minus their initial values;
+        // deaccelerationX is added, so velocityX stays at initialvelocityX.
+        velocityX = Mathf.Clamp(velocityX + Time.deltaTime * deaccelerationX, -initialvelocityX, initialvelocityX);
+        velocityY = Mathf.Clamp(velocityY - Time.deltaTime * deaccelerationY, -initialvelocityY, initialvelocityY);
 
         // Movement is scaled by deltaTime so it keeps the same speed at any frame rate.
         transform.position = transform.position + directionMotionInitial.x * velocityX * Vector3.right * Time.deltaTime + directionMotionInitial.y * velocityY * Vector3.up * Time.deltaTime;

@@ -163,16 +163,17 @@ public class GameoverAnimationController : MonoBehaviour, onAdvertisementResultL
 
     int numberOfDigits(int number)
     {
-        // Digit count of a positive number: 345 gives floor(2.54 + 1) = 3. Zero gives Log10 of 0,
-        // negative infinity, so the cast result is undefined.
-        return (int)Mathf.Floor(Mathf.Log10(number) + 1);
+        // Digit count of a positive number: 345 gives floor(2.54 + 1) = 3. Zero counts as one
+        // digit, as Log10 of 0 is negative infinity.
+        return (int)Mathf.Floor(Mathf.Log10(Mathf.Max(number, 1)) + 1);
     }
 
     void getClipStartEndFrameHighScore(int number)
     {
         int noDigits = numberOfDigits(number);
-        // Numbers of 1 digit or more than 6 leave the previous frame range as it was.
-        if (noDigits == 2)
+        // Numbers of 1 digit show padded to two, so they use the two-digit range; more than 6
+        // digits leave the previous frame range as it was.
+        if (noDigits <= 2)
         {
             clipStartFrameHighScore = 0;
             clipEndFrameHighScore = clipArray[0];
@@ -202,7 +203,7 @@ public class GameoverAnimationController : MonoBehaviour, onAdvertisementResultL
     void getClipStartEndFrame(int number)
     {
         int noDigits = numberOfDigits(number);
-        if (noDigits == 2)
+        if (noDigits <= 2)
         {
             clipStartFrame = 0;
             clipEndFrame = clipArray[0];

@@ -44,7 +44,7 @@ public class HintLineController : MonoBehaviour {
 		mLineRenderer.SetPositions (mLinePoints);
 
 		mLineRenderer.sortingLayerName = "catapult";
-		mLineRenderer.sortingLayerID = 0;
+		mLineRenderer.sortingOrder = 0;
 
 	}
 

@@ -41,12 +41,16 @@ public class LeaderBoardManager : MonoBehaviour {
 
 		// Authenticate user:
 		if (!Social.localUser.authenticated) {
+			// Sign-in finishes later, so the leaderboard is shown once it has succeeded.
 			Social.localUser.Authenticate ((bool success) => {
-				
+				if (success) {
+					((PlayGamesPlatform)Social.Active).ShowLeaderboardUI ();
+				}
 			});
 		}
-
-		((PlayGamesPlatform)Social.Active).ShowLeaderboardUI ();
+		else {
+			((PlayGamesPlatform)Social.Active).ShowLeaderboardUI ();
+		}
 	}
 
 	private void showiOSLeaderboard() {

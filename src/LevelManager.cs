@@ -443,6 +443,8 @@ public class LevelManager : MonoBehaviour{
 			// This must be read before saveHighScore stores the new maximum, or it would always be
 			// false.
 			bool isNewHighScore = ((PlayerPrefs.GetInt (GameManager.instance.HIGHSCORE_KEY, 0) < score) ? true : false); 
+			// Time left at game over earns no bonus; only a level up does.
+			timeLeft = 0;
 			saveHighScore (); 
 			mButtonController.showGameOver (score, PlayerPrefs.GetInt (GameManager.instance.HIGHSCORE_KEY, 0), (float)eggHit / (float)mLevelObject.numEggs, goldenEggCount, isNewHighScore, currentLevel);
 		}

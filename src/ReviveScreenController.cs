@@ -64,8 +64,8 @@ public class ReviveScreenController : MonoBehaviour , onAdvertisementResultListn
 
 	private void spendGoldenEggsToRevive(int count){
 		// The spend is ignored when fewer eggs are held than the price, so the countdown keeps
-		// running.
-		if (PlayerPrefs.GetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY) < count) {
+		// running, or while an earlier spend's clip still plays, so one revive is paid once.
+		if (watchForAnimationComplete || PlayerPrefs.GetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY) < count) {
 			return;
 		}
 		PlayerPrefs.SetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY,PlayerPrefs.GetInt(GameManager.instance.GOLDENEGG_AVAILABLE_KEY) - count);
@@ -77,6 +77,8 @@ public class ReviveScreenController : MonoBehaviour , onAdvertisementResultListn
 		mAudioManager.playScoreTextAudio();
 		animTimer = 0.5f;
 		watchForAnimationComplete = true;
+		// The countdown must not end in game over while the paid revive's clip plays.
+		pauseTimer = true;
 	} 
 
 
@@ -84,6 +86,7 @@ public class ReviveScreenController : MonoBehaviour , onAdvertisementResultListn
 	private void eggReduceAnimationStopAndHideScene(){
 		mAudioManager.stopScoreTextAudio();
 		reloadLevel();
+		pauseTimer = false;
 	}
 
 	public void reloadLevel(){

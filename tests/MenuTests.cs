@@ -24,8 +24,10 @@ public class MenuTests
 		host.Run("click SceneLoader.rateButtonClicled");
 		Assert.Contains("open market://details?id=", Play.log.ToString());
 		host.Run("click LeaderBoardManager.leaderBoardButtonClicked");
+		host.Frames(1);
 		Assert.True(Social.localUser.authenticated);
 		Assert.Contains("leaderboards:", Play.log.ToString());
+		Assert.DoesNotContain("not signed in", Play.log.ToString());
 
 		host.Run("click SceneLoader.startMultiplayer");
 		host.Frames(1);

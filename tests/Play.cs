@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -49,6 +50,31 @@ public static class Play
 		return UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == name && r.enabled).Select(r => r.gameObject).ToArray();
 	}
 
+	/// <summary>Runs the frames and gives the x of each egg that dropped in them, in drop order.</summary>
+	public static List<float> Drops(this Host host, int frames)
+	{
+		var drops = new List<float>();
+		GameObject last = null;
+		for (int i = 0; i < frames; i++) {
+			host.Frames(1);
+			GameObject newest = Eggs("egg01").Concat(Eggs("goldenegg01")).OrderByDescending(e => e.transform.position.y).FirstOrDefault();
+			if (newest != null && newest != last && newest.transform.position.y > 4.5f) {
+				drops.Add(newest.transform.position.x);
+				last = newest;
+			}
+		}
+		return drops;
+	}
+
+	/// <summary>True when an egg dropped left of the egg before it while that one was left of the centre.</summary>
+	public static bool DroppedLeftOfALeftEgg(List<float> drops)
+	{
+		for (int i = 1; i < drops.Count; i++) {
+			if (drops[i - 1] < 0 && drops[i] < drops[i - 1]) return true;
+		}
+		return false;
+	}
+
 	/// <summary>The lowest egg of that name on screen with no other egg near the line to it.</summary>
 	public static GameObject Target(string name)
 	{
@@ -66,12 +92,12 @@ public static class Play
 	}
 
 	/// <summary>Pulls the catapult away from the point and holds it there for a few frames.</summary>
-	public static string Aim(this Host host, Vector3 target, bool touch = false)
+	public static string Aim(this Host host, Vector3 target, bool touch = false, int finger = 0)
 	{
 		Vector3 centre = Find<CataPultController>().getCentreCatapult();
 		Vector3 d = target - centre;
-		string pull = Host.Pixels(Camera.main, centre - d / d.magnitude * 1.6f);
-		host.Run((touch ? "touch began " : "mouse down ") + Host.Pixels(Camera.main, centre + Vector3.down * 0.2f));
+		string pull = Host.Pixels(Camera.main, centre - d / d.magnitude * 1.6f) + (touch ? " " + finger : "");
+		host.Run((touch ? "touch began " : "mouse down ") + Host.Pixels(Camera.main, centre + Vector3.down * 0.2f) + (touch ? " " + finger : ""));
 		host.Frames(2);
 		host.Run((touch ? "touch moved " : "mouse move ") + pull);
 		host.Frames(3);
@@ -79,11 +105,11 @@ public static class Play
 	}
 
 	/// <summary>Aims at an egg where it will be when the ball gets there, and lets go.</summary>
-	public static void Shoot(this Host host, GameObject egg, bool touch = false)
+	public static void Shoot(this Host host, GameObject egg, bool touch = false, int finger = 0)
 	{
 		Vector3 at = egg.transform.position;
 		float flight = (at - Find<CataPultController>().getCentreCatapult()).magnitude / 16f + 0.1f;
-		string pull = host.Aim(at + Vector3.down * flight, touch);
+		string pull = host.Aim(at + Vector3.down * flight, touch, finger);
 		host.Run(touch ? "touch ended " + pull : "mouse up");
 		host.Frames(1);
 	}

@@ -77,6 +77,16 @@ public class RuleTests
 		Assert.Contains("adcolony ad", Play.log.ToString());
 		Assert.Equal(GameManager.GAMESTATE.START, State);
 		Assert.Equal(1, Time.timeScale);
+
+		// Eggs spent in the countdown's last half second still revive.
+		Play.Find<LevelManager>().showGameOver();
+		host.Frames(15 * 60 - 20);
+		PlayerPrefs.SetInt("golden_egg_available", 5);
+		host.Run("click ReviveScreenController.spendGoldenEggButton");
+		host.Frames(240);
+		Assert.Equal(GameManager.GAMESTATE.START, State);
+		Assert.Equal(0, PlayerPrefs.GetInt("golden_egg_available"));
+		Assert.DoesNotContain("show_gameover", host.Show());
 	}
 
 	[Fact]

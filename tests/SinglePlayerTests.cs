@@ -36,7 +36,7 @@ public class SinglePlayerTests
 	public void EggsDropLeaveTheScreenAndComeBackFromThePool()
 	{
 		Host host = Play.SinglePlayer();
-		host.Frames(60 * 12);
+		Assert.True(Play.DroppedLeftOfALeftEgg(host.Drops(60 * 12)), "either side with room takes the next egg");
 		GameObject[] falling = Play.Eggs("egg01").Concat(Play.Eggs("goldenegg01")).ToArray();
 		Assert.True(falling.Length >= 3, "eggs fall at the level's rate");
 		Assert.All(falling, e => Assert.True(Camera.main.WorldToViewportPoint(e.transform.position).y < 1.02f));
@@ -80,7 +80,11 @@ public class SinglePlayerTests
 	{
 		Host host = Play.SinglePlayer(touch: true);
 		host.Until(() => Play.Target("egg01") != null, 20);
-		host.Shoot(Play.Target("egg01"), touch: true);
+		// A first finger held away from the catapult lifts as a second one lands on it to drag.
+		host.Run("touch began 100 600");
+		host.Frames(1);
+		host.Run("touch ended 100 600");
+		host.Shoot(Play.Target("egg01"), touch: true, finger: 1);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<BallController>(), b => b.getCurrentState() == BallController.BALL_STATE.ACTIVE);
 		host.Frames(60);
 		Assert.Contains("text Score: 1/1", host.Show());
@@ -189,11 +193,11 @@ public class SinglePlayerTests
 		Assert.Contains("animator Popup: show_gameover_power", screen);
 		host.Frames(130);
 		screen = host.Show();
-		Assert.Contains("text GameOverScore: 01", screen);
-		Assert.Contains("text GameOverHighScore: 01", screen);
-		Assert.Equal(1, PlayerPrefs.GetInt("highscore"));
-		Assert.Equal(1, PlayerPrefs.GetInt("last_score"));
-		Assert.Equal(1, GooglePlayGames.PlayGamesPlatform.Instance.scores["LEADERBOARD_HIGHSCORE_ID"]);
+		Assert.Contains("text GameOverScore: 04", screen);
+		Assert.Contains("text GameOverHighScore: 04", screen);
+		Assert.Equal(4, PlayerPrefs.GetInt("highscore"));
+		Assert.Equal(4, PlayerPrefs.GetInt("last_score"));
+		Assert.Equal(4, GooglePlayGames.PlayGamesPlatform.Instance.scores["LEADERBOARD_HIGHSCORE_ID"]);
 
 		host.Run("click GameoverAnimationController.addExtraEggsButton");
 		host.Frames(1);
@@ -215,6 +219,8 @@ public class SinglePlayerTests
 	{
 		Host host = Play.SinglePlayer();
 		var rig = Play.Find<StartAnimCameraController>();
+		host.Run("resume");
+		Assert.Equal(GameManager.GAMESTATE.START, State);
 		host.Run("click ButtonController.pauseGame");
 		host.Frames(1);
 		Assert.Equal(GameManager.GAMESTATE.PAUSE, State);

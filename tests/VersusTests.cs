@@ -104,6 +104,7 @@ public class VersusTests
 	public void MatchDropsNetworkEggsSendsHitsAndMarksSyncsScoresAndEndsWithTheRanking()
 	{
 		Host host = Match();
+		Assert.True(Play.DroppedLeftOfALeftEgg(host.Drops(60 * 8)), "either side with room takes the next egg");
 		host.Until(() => Play.Target("egg01") != null || Play.Target("goldenegg01") != null, 20);
 		GameObject egg = Play.Target("egg01") ?? Play.Target("goldenegg01");
 		int view = egg.transform.parent.GetComponent<PhotonView>().viewID;
@@ -195,6 +196,11 @@ public class VersusTests
 	{
 		Host host = Joined();
 		host.Frames(60);
+		host.Run("resume");
+		host.Frames(1);
+		Assert.True(PhotonNetwork.connected);
+		host.Run("rpc 1 gameOverRPC");
+		Assert.Equal(0, Time.timeScale);
 		host.Run("pause");
 		host.Frames(1);
 		Assert.Contains("text LeaveText: Disconnected 5", host.Show());

@@ -1,6 +1,6 @@
 // Stand-in for Google Play Games, a sign-in service: activating makes it Social.Active, the local
-// user signs in when asked, each leaderboard keeps its best score and the leaderboard screen is
-// written to standard error.
+// user signs in on the next frame after asking, each leaderboard keeps its best score and the
+// leaderboard screen of a signed-in user is written to standard error.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,7 +13,10 @@ namespace GooglePlayGames
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-			public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
+			public void Authenticate(Action<bool> callback)
+			{
+				Engine.NextFrame(() => { authenticated = true; callback(true); });
+			}
 		}
 
 		public static bool DebugLogEnabled;
@@ -41,6 +44,10 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI()
 		{
+			if (!localUser.authenticated) {
+				Console.Error.WriteLine("leaderboards: not shown, not signed in");
+				return;
+			}
 			Console.Error.WriteLine("leaderboards:");
 			foreach (var board in scores) Console.Error.WriteLine("  " + board.Key + " " + board.Value);
 		}

@@ -30,6 +30,7 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public IEnumerator body;
 			public float wakeAt;
+			public bool realtime;
 			public bool done;
 		}
 
@@ -70,7 +71,7 @@ namespace UnityEngine
 			}
 			Each("Update");
 			foreach (Routine r in routines.ToList()) {
-				if (!r.done && Time.time >= r.wakeAt) Resume(r);
+				if (!r.done && (r.realtime ? Time.unscaledTime : Time.time) >= r.wakeAt) Resume(r);
 			}
 			routines.RemoveAll(r => r.done);
 			Input.EndFrame();
@@ -162,7 +163,9 @@ namespace UnityEngine
 			}
 			if (!more) { r.done = true; return; }
 			var wait = r.body.Current as WaitForSeconds;
-			r.wakeAt = wait != null ? Time.time + wait.seconds : float.NegativeInfinity;
+			var realtimeWait = r.body.Current as WaitForSecondsRealtime;
+			r.realtime = realtimeWait != null;
+			r.wakeAt = wait != null ? Time.time + wait.seconds : r.realtime ? Time.unscaledTime + realtimeWait.seconds : float.NegativeInfinity;
 		}
 
 		internal static void Added(GameObject root)
@@ -306,5 +309,12 @@ namespace UnityEngine
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	/// <summary>A wait in unscaled time, which runs on while timeScale is 0.</summary>
+	public class WaitForSecondsRealtime
+	{
+		internal readonly float seconds;
+		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
 	}
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public string sortingLayerName;
-		public int sortingLayerID;
+		public int sortingOrder;
 	}
 
 	public class SpriteRenderer : Renderer

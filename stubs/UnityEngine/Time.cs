@@ -31,6 +31,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
+		public int fingerId;
 		public TouchPhase phase;
 		public Vector2 position;
 	}
@@ -53,11 +54,13 @@ namespace UnityEngine
 			if (press == false) upNext = true;
 		}
 
-		/// <summary>The host's touch: one finger, its phase seen for the next frame.</summary>
-		public static void SetTouch(TouchPhase phase, Vector2 position)
+		/// <summary>The host's touch: a finger's phase, seen for the next frame; a new finger comes after those already down.</summary>
+		public static void SetTouch(int fingerId, TouchPhase phase, Vector2 position)
 		{
-			touches.Clear();
-			touches.Add(new Touch { phase = phase, position = position });
+			var touch = new Touch { fingerId = fingerId, phase = phase, position = position };
+			int index = touches.FindIndex(t => t.fingerId == fingerId);
+			if (index < 0) touches.Add(touch);
+			else touches[index] = touch;
 		}
 
 		internal static void BeginFrame()
