@@ -96,8 +96,9 @@ public static class Play
 	{
 		Vector3 centre = Find<CataPultController>().getCentreCatapult();
 		Vector3 d = target - centre;
-		string pull = Host.Pixels(Camera.main, centre - d / d.magnitude * 1.6f) + (touch ? " " + finger : "");
-		host.Run((touch ? "touch began " : "mouse down ") + Host.Pixels(Camera.main, centre + Vector3.down * 0.2f) + (touch ? " " + finger : ""));
+		string fingerArgument = touch ? " " + finger : "";
+		string pull = Host.Pixels(Camera.main, centre - d / d.magnitude * 1.6f) + fingerArgument;
+		host.Run((touch ? "touch began " : "mouse down ") + Host.Pixels(Camera.main, centre + Vector3.down * 0.2f) + fingerArgument);
 		host.Frames(2);
 		host.Run((touch ? "touch moved " : "mouse move ") + pull);
 		host.Frames(3);
